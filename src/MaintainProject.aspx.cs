@@ -179,12 +179,12 @@ public partial class Project_MaintainProject : Page
 
         foreach (DataRow row in dtReport.Rows)
         {
-            sb.WriteLine("{0},{1},{2},{3},{4}",
+            sb.WriteLine("{0},\"{1}\",{2},{3},\"{4}\"",
                 row["RewardAmount"].ToString(),
-                row["NickName"].ToString(),
+                row["NickName"].ToString().Replace("\"", "\"\""),
                 row["BackTime"].ToString(),
                 row["BackAmount"].ToString(),
-                row["Address"].ToString());
+                row["Address"].ToString().Replace("\"", "\"\""));
         }
         sb.Close();
 

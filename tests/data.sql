@@ -4,4 +4,4 @@ INSERT INTO Users VALUES (1, '小明', 'ming@example.com'), (2, '小红', 'hong@
 INSERT INTO ProjectBack VALUES (1, 1, 1, 1, 50, '2026-11-01'), (2, 1, 2, 2, 100, '2026-11-01'), (3, 1, 1, 1, 60, '2026-11-02');
 INSERT INTO PopularizeSource VALUES (1, 1, '微博', 30), (2, 1, '豆瓣', 12);
 INSERT INTO ProjectSurvey VALUES (3, '2026-01-01', '2099-01-01');
-INSERT INTO ProjectSurveyFeedback VALUES (2, '北京');
+INSERT INTO ProjectSurveyFeedback VALUES (2, '北京,海淀');

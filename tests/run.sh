@@ -30,7 +30,7 @@ sleep 2
 t "create a survey" 'says 2026年12月10日.*小红.*北京 && ! has "disabled\" id=\"btnDownloadRpt" && [ $(surveys) = 2 ] \
     && grep -l hong@example.com "$site"/App_Data/mail/* | xargs grep -q ming@example.com'
 out=csv click btnDownloadRpt=x
-t "download" 'iconv -f GB2312 "$site/csv" | tr "\n" / | grep -q "^奖励金额,用户名,承诺日期,承诺金额,反馈信息/[^/]*/100,小红,2026-11-01,100,北京/[^/]*/$"'
+t "download" 'iconv -f GB2312 "$site/csv" | tr "\n" / | grep -q "^奖励金额,用户名,承诺日期,承诺金额,反馈信息/[^/]*/100,\"小红\",2026-11-01,100,\"北京,海淀\"/[^/]*/$"'
 open 2
 t "not ended: no survey" 'has "disabled\" id=\"btnCreateRpt"'
 open 3
