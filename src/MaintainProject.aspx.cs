@@ -41,7 +41,7 @@ public partial class Project_MaintainProject : Page
             if (Request["ProjectID"] != null)
             {
                 int iProjectID = 0;
-                if (int.TryParse(Request["ProjectID"], out iProjectID))
+                if (int.TryParse(Request["ProjectID"], out iProjectID) && projectDAL.GetProjectViewModelByProjectID(iProjectID).Count > 0)
                 {
                     ProjectID = iProjectID;
                     InitPage();
