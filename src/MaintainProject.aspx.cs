@@ -63,7 +63,7 @@ public partial class Project_MaintainProject : Page
         BackAmountPercentage = Math.Round(projectViewModel.Percentage,1).ToString();
         lblBackCount.Text = projectViewModel.BackCount.ToString();
         lblProjectName.Text = projectViewModel.ProjectName;
-        lblDueDays.Text = projectViewModel.DuaDays.ToString();
+        lblDueDays.Text = projectViewModel.DueDays.ToString();
         lblTotalBackAmount.Text = projectViewModel.TotalBackAmount.ToString();
         lblProjectEditor.Text = projectViewModel.Editor;
 

@@ -29,7 +29,7 @@ namespace QuasaLia.WADAL.Projects
         {
             List<ProjectViewModel> list = new List<ProjectViewModel>();
             foreach (DataRow row in Db.Query("SELECT ProjectName, Editor, COUNT(BackID) AS BackCount, TOTAL(BackAmount) AS Amount, ROUND(TOTAL(BackAmount) * 100 / TargetAmount, 2) AS Percentage,"
-                + " julianday(DueDate) - julianday(date('now', 'localtime')) AS DuaDays FROM Project LEFT JOIN ProjectBack USING (ProjectID) WHERE ProjectID = ? GROUP BY ProjectID", projectID).Rows)
+                + " julianday(DueDate) - julianday(date('now', 'localtime')) AS DueDays FROM Project LEFT JOIN ProjectBack USING (ProjectID) WHERE ProjectID = ? GROUP BY ProjectID", projectID).Rows)
             {
                 list.Add(new ProjectViewModel
                 {
@@ -37,7 +37,7 @@ namespace QuasaLia.WADAL.Projects
                     Editor = row["Editor"].ToString(),
                     Percentage = Convert.ToDecimal(row["Percentage"]),
                     BackCount = Convert.ToInt32(row["BackCount"]),
-                    DuaDays = Convert.ToInt32(row["DuaDays"]),
+                    DueDays = Convert.ToInt32(row["DueDays"]),
                     TotalBackAmount = Convert.ToDecimal(row["Amount"])
                 });
             }

@@ -23,7 +23,7 @@ namespace QuasaLia.WAModel.ViewModels
         public string Editor { get; set; }
         public decimal Percentage { get; set; }
         public int BackCount { get; set; }
-        public int DuaDays { get; set; }
+        public int DueDays { get; set; }
         public decimal TotalBackAmount { get; set; }
     }
 }
