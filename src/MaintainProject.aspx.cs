@@ -89,7 +89,7 @@ public partial class Project_MaintainProject : Page
         ProjectReward projectRewardDAL = new ProjectReward();
         ddlRewardList.DataSource = projectRewardDAL.GetBackedRewardList(ProjectID);
         ddlRewardList.DataValueField = "RewardID";
-        ddlRewardList.DataTextField = "Amount1";
+        ddlRewardList.DataTextField = "Amount";
         ddlRewardList.DataBind();
     }
     private void BindSourceReport()

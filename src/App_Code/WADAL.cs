@@ -64,7 +64,7 @@ namespace QuasaLia.WADAL.Projects
     {
         public DataTable GetBackedRewardList(int projectID)
         {
-            return Db.Query("SELECT RewardID, Amount AS Amount1 FROM ProjectReward WHERE ProjectID = ? AND RewardID IN (SELECT RewardID FROM ProjectBack)", projectID);
+            return Db.Query("SELECT RewardID, Amount FROM ProjectReward WHERE ProjectID = ? AND RewardID IN (SELECT RewardID FROM ProjectBack)", projectID);
         }
     }
 
