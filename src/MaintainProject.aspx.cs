@@ -142,8 +142,8 @@ public partial class Project_MaintainProject : Page
             rfvDeadline.IsValid = false; return;
         }
 
-        DateTime iDeadLine = DateTime.MinValue;
-        if (!DateTime.TryParse(deadLine, out iDeadLine))
+        DateTime deadLineDate = DateTime.MinValue;
+        if (!DateTime.TryParse(deadLine, out deadLineDate))
         {
             rgvDeadline.IsValid = false; return;
         }
@@ -151,7 +151,7 @@ public partial class Project_MaintainProject : Page
 
         QuasaLia.WADAL.Projects.ProjectSurvey DAL_ProjectSurvey = new QuasaLia.WADAL.Projects.ProjectSurvey();
         QuasaLia.WAModel.Projects.ProjectSurvey modelSurvey = new QuasaLia.WAModel.Projects.ProjectSurvey();
-        modelSurvey.Deadline = iDeadLine;
+        modelSurvey.Deadline = deadLineDate;
         modelSurvey.StartDate = DateTime.Now;
         modelSurvey.ProjectID = ProjectID;
 
