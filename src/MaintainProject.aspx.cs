@@ -67,10 +67,9 @@ public partial class Project_MaintainProject : Page
         lblTotalBackAmount.Text = projectViewModel.TotalBackAmount.ToString();
         lblProjectEditor.Text = projectViewModel.Editor;
 
-        QuasaLia.WAModel.Projects.Project projectModel = projectDAL.GetModel(ProjectID);
-        ProjectModel = projectModel;
+        ProjectModel = projectDAL.GetModel(ProjectID);
 
-        InitSurveyPanel(projectModel);
+        InitSurveyPanel(ProjectModel);
     }
 
     private void BindAmountReport()
@@ -199,7 +198,6 @@ public partial class Project_MaintainProject : Page
 
     protected string createFileName()
     {
-        string filename = "P" + ProjectID + DateTime.Now.ToString("yyyy年MM月dd日调查报告");
-        return filename;
+        return "P" + ProjectID + DateTime.Now.ToString("yyyy年MM月dd日调查报告");
     }
 }
